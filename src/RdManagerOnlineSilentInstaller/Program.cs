@@ -23,7 +23,7 @@ namespace Rentadex.Bellelor.Applications.RdManagerOnlineSilentInstaller
         {
             var installerFile = "setup.exe";
             var installDirectory = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ProgramFilesX86), @"InstallShield Installation Information\{C874A7A3-EFB5-49D7-99FD-E8DC349764D2}");
-            var exeToRun = (string)null;
+            var issFile = (string)null;
 
             if(File.Exists(Path.Combine(installDirectory, "ISSetup.dll")))
             {
@@ -33,11 +33,11 @@ namespace Rentadex.Bellelor.Applications.RdManagerOnlineSilentInstaller
 
                 if (compareResult == 0)
                 {
-                    exeToRun = "Repair.iss";
+                    issFile = "Repair.iss";
                 }
                 else if (compareResult > 0)
                 {
-                    exeToRun = "Upgrade.iss";
+                    issFile = "Upgrade.iss";
                 }
                 else
                 {
@@ -46,12 +46,12 @@ namespace Rentadex.Bellelor.Applications.RdManagerOnlineSilentInstaller
             }
             else
             {
-                exeToRun = "Install.iss";
+                issFile = "Install.iss";
             }
 
-            if (!string.IsNullOrEmpty(exeToRun))
+            if (!string.IsNullOrEmpty(issFile))
             {
-                RunCommand(exeToRun);
+                RunCommand(issFile);
             }
         }
     }
