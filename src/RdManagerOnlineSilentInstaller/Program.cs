@@ -23,7 +23,7 @@ namespace Rentadex.Bellelor.Applications.RdManagerOnlineSilentInstaller
         {
             var installerFile = "setup.exe";
             var installDirectory = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ProgramFilesX86), @"InstallShield Installation Information\{C874A7A3-EFB5-49D7-99FD-E8DC349764D2}");
-            var issFile = (string)null;
+            string issFile = null;
 
             if(File.Exists(Path.Combine(installDirectory, "ISSetup.dll")))
             {
